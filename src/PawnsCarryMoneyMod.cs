@@ -13,6 +13,7 @@ namespace PawnsCarryMoney
     {
         public static PCM_Settings Settings;
         private Vector2 scrollPosition = Vector2.zero;
+        private readonly Dictionary<string, string> buffers = new Dictionary<string, string>();
 
         public PawnsCarryMoneyMod(ModContentPack content) : base(content)
         {
@@ -36,9 +37,9 @@ namespace PawnsCarryMoney
             );
             if (Widgets.ButtonText(resetButtonRect, "Reset to Default", true, true, true))
             {
-                // The fields pick up the new values on the next draw, because DrawRangeRow
-                // rebuilds its text buffers from the dictionary each call.
+                // Dropping the text buffers makes the fields show the new values on the next draw.
                 Settings.ResetToDefault();
+                buffers.Clear();
             }
 
             Rect viewRect = new Rect(
@@ -81,11 +82,11 @@ namespace PawnsCarryMoney
 
         private void DrawRangeRow(Listing_Standard list, string label, TechLevel tech, Dictionary<TechLevel, PCM_Settings.Range> dict)
         {
-            // The buffers are rebuilt from the stored value on every call, so the fields always
-            // show the sanitized numbers.
+            // The buffers are kept between draws, so a field shows what is typed into it. A field
+            // without one shows the stored value.
             var ranges = PCM_Settings.GetSafe(dict, tech);
-            string buffer1 = ranges.min.ToString();
-            string buffer2 = ranges.max.ToString();
+            buffers.TryGetValue(label + tech + "Min", out string buffer1);
+            buffers.TryGetValue(label + tech + "Max", out string buffer2);
 
             Rect row = list.GetRect(24f); // Row height = 24
             float labelWidth = 80f;
@@ -100,8 +101,12 @@ namespace PawnsCarryMoney
             // Text.Anchor is shared global state, so it is restored before other widgets draw.
             Text.Anchor = TextAnchor.UpperLeft;
 
+            int oldMin = ranges.min;
             Widgets.TextFieldNumeric(fieldRect1, ref ranges.min, ref buffer1, 0, 999);
             Widgets.TextFieldNumeric(fieldRect2, ref ranges.max, ref buffer2, 0, 999);
+            buffers[label + tech + "Min"] = buffer1;
+            // A new min can raise the max, so the max field then shows the stored value again.
+            buffers[label + tech + "Max"] = ranges.min == oldMin ? buffer2 : null;
 
             // Entering a min above max raises max to match. For example, min 50 with max 30 stores
             // (50,50).

@@ -144,6 +144,7 @@ namespace Verse
 
         public static void TextFieldNumeric(Rect rect, ref int val, ref string buffer, float min = 0f, float max = 1E+09f)
         {
+            buffer = buffer ?? val.ToString();
             if (typed != null && Hit(rect))
             {
                 buffer = typed;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -54,6 +55,19 @@ namespace PawnsCarryMoney.Tests
             Widgets.typed = null;
         }
 
+        /// <summary>
+        /// One pass of the settings window with no event, returning the lines that it shows.
+        /// </summary>
+        static string Repaint(PawnsCarryMoneyMod mod)
+        {
+            var stdout = Console.Out;
+            var shown = new StringWriter();
+            Console.SetOut(shown);
+            mod.DoSettingsWindowContents(Window);
+            Console.SetOut(stdout);
+            return shown.ToString();
+        }
+
         [Fact]
         public void GeneratedPawnsCarryTheirTechLevelsMoney()
         {
@@ -102,9 +116,13 @@ namespace PawnsCarryMoney.Tests
             Assert.Equal(new PCM_Settings.Range(50, 50), PawnsCarryMoneyMod.Settings.silver[TechLevel.Neolithic]);
             Pass(mod, 170f, 80f, "5000");
             Assert.Equal(new PCM_Settings.Range(50, 999), PawnsCarryMoneyMod.Settings.silver[TechLevel.Neolithic]);
+            // A cleared field stays empty while a new number is typed.
+            Pass(mod, 170f, 80f, "");
+            Assert.Contains("Field (160, 76, 60, 24) " + Environment.NewLine, Repaint(mod));
 
             Pass(mod, 400f, 10f);
             Assert.Equal(new PCM_Settings.Range(0, 15), PawnsCarryMoneyMod.Settings.silver[TechLevel.Neolithic]);
+            Assert.Contains("Field (160, 76, 60, 24) 15" + Environment.NewLine, Repaint(mod));
         }
 
         [Fact]
