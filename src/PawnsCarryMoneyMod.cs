@@ -84,33 +84,33 @@ namespace PawnsCarryMoney
         {
             // The buffers are kept between draws, so a field shows what is typed into it. A field
             // without one shows the stored value.
-            var ranges = PCM_Settings.GetSafe(dict, tech);
-            buffers.TryGetValue(label + tech + "Min", out string buffer1);
-            buffers.TryGetValue(label + tech + "Max", out string buffer2);
+            var range = PCM_Settings.GetSafe(dict, tech);
+            buffers.TryGetValue(label + tech + "Min", out string minBuffer);
+            buffers.TryGetValue(label + tech + "Max", out string maxBuffer);
 
             Rect row = list.GetRect(24f); // Row height = 24
             float labelWidth = 80f;
             float fieldWidth = 60f;
 
             Rect labelRect = new Rect(row.x, row.y, labelWidth, row.height);
-            Rect fieldRect1 = new Rect(labelRect.xMax + 10, row.y, fieldWidth, row.height);
-            Rect fieldRect2 = new Rect(fieldRect1.xMax + 10, row.y, fieldWidth, row.height);
+            Rect minFieldRect = new Rect(labelRect.xMax + 10, row.y, fieldWidth, row.height);
+            Rect maxFieldRect = new Rect(minFieldRect.xMax + 10, row.y, fieldWidth, row.height);
 
             Text.Anchor = TextAnchor.MiddleLeft;
             Widgets.Label(labelRect, label);
             // Text.Anchor is shared global state, so it is restored before other widgets draw.
             Text.Anchor = TextAnchor.UpperLeft;
 
-            int oldMin = ranges.min;
-            Widgets.TextFieldNumeric(fieldRect1, ref ranges.min, ref buffer1, 0, 999);
-            Widgets.TextFieldNumeric(fieldRect2, ref ranges.max, ref buffer2, 0, 999);
-            buffers[label + tech + "Min"] = buffer1;
+            int oldMin = range.min;
+            Widgets.TextFieldNumeric(minFieldRect, ref range.min, ref minBuffer, 0, 999);
+            Widgets.TextFieldNumeric(maxFieldRect, ref range.max, ref maxBuffer, 0, 999);
+            buffers[label + tech + "Min"] = minBuffer;
             // A new min can raise the max, so the max field then shows the stored value again.
-            buffers[label + tech + "Max"] = ranges.min == oldMin ? buffer2 : null;
+            buffers[label + tech + "Max"] = range.min == oldMin ? maxBuffer : null;
 
             // Entering a min above max raises max to match. For example, min 50 with max 30 stores
             // (50,50).
-            dict[tech] = PCM_Settings.Sanitize(ranges);
+            dict[tech] = PCM_Settings.Sanitize(range);
         }
     }
 }
