@@ -1,5 +1,3 @@
-using UnityEngine;
-using RimWorld;
 using Verse;
 
 namespace PawnsCarryMoney
